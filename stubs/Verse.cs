@@ -135,13 +135,13 @@ public static class Scribe_Values
 
     public static void Look<T>(ref T value, string label, T defaultValue = default)
     {
-        XElement saved = node.Element(label);
         if (saving)
         {
             node.Add(new XElement(label, value));
         }
         else
         {
+            XElement saved = node.Element(label);
             value = saved == null ? defaultValue : (T)Convert.ChangeType(saved.Value, typeof(T), CultureInfo.InvariantCulture);
         }
     }
