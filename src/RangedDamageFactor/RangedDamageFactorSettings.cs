@@ -4,7 +4,6 @@
  */
 namespace Zalvilor.RangedDamageFactor;
 
-using HarmonyLib;
 using Verse;
 
 /// <summary>
