@@ -47,8 +47,7 @@ internal static class Bootstrap
 
         // parentStat is assigned here because the part is added in code after the def was loaded,
         // so nothing else sets it.
-        StatPart_RangedDamageFactor part = new StatPart_RangedDamageFactor { parentStat = stat };
-        stat.parts.Add(part);
+        stat.parts.Add(new StatPart_RangedDamageFactor { parentStat = stat });
         MyLog.Message($"StatPart attached: {stat.defName}");
     }
 }

@@ -65,8 +65,6 @@ public class RangedDamageFactorMod : Mod
     /// <param name="inRect">The rectangle where the settings GUI can be drawn.</param>
     public override void DoSettingsWindowContents(Rect inRect)
     {
-        RangedDamageFactorSettings settings = Settings;
-
         // The 16 px leaves room for the vertical scrollbar; the height is the content height
         // measured on the previous frame, so it is 0 on the first draw.
         Rect viewRect = new Rect(0f, 0f, inRect.width - 16f, scrollHeight);
@@ -81,7 +79,7 @@ public class RangedDamageFactorMod : Mod
 
         listingStandard.CheckboxLabeled(
             "Zalvilor_RangedDamageFactor_Settings_DeveloperMode_Label".Translate(),
-            ref settings.developerMode,
+            ref Settings.developerMode,
             "Zalvilor_RangedDamageFactor_Settings_DeveloperMode_Tooltip".Translate());
 
         listingStandard.GapLine();
